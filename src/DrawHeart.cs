@@ -19,7 +19,7 @@ public class DrawHeart : MonoBehaviour {
 			chrono += Time.deltaTime;
 		else
 		{
-			GameObject _h = Instantiate( heart, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(heart, transform.position, Quaternion.identity);
 		
 			chrono = 0;
 		}

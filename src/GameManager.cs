@@ -82,7 +82,7 @@ public class GameManager : MonoBehaviour
 	{
 		Destroy(GameObject.FindWithTag("Girl"));
 
-		GameObject _l = Instantiate(girlPref, new Vector3(1.4f, 0, 0), Quaternion.identity) as GameObject;
+		Instantiate(girlPref, new Vector3(1.4f, 0, 0), Quaternion.identity);
 		
 		if(attempts == 0)
 		{
@@ -100,7 +100,7 @@ public class GameManager : MonoBehaviour
 	{
 		Destroy(GameObject.FindWithTag("guyParent"));
 
-		GameObject _l = Instantiate(guyPref, new Vector3(1.4f, 0, 0), Quaternion.identity) as GameObject;
+		Instantiate(guyPref, new Vector3(1.4f, 0, 0), Quaternion.identity);
 		
 		
 		if(!audio.isPlaying)
