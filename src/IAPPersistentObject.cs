@@ -71,7 +71,7 @@ public class IAPPersistentObject : MonoBehaviour
 	
     void TryToConsumeProduct(string productIDIN)
 	{
-		Debug.Log("############"+productIDIN.ToString());
+		Debug.Log("############"+productIDIN);
 		
 		if(PlayerPrefs.GetString("appstore")=="amazon")
         {
