@@ -16,7 +16,7 @@ public class RotateArrow : MonoBehaviour {
 
 		Vector3 _d = target.position - transform.position;
 
-		float _ang = Mathf.Atan2(_d.y, target.position.x - transform.position.x) * Mathf.Rad2Deg;
+		float _ang = Mathf.Atan2(_d.y, _d.x) * Mathf.Rad2Deg;
 		transform.eulerAngles = new Vector3(0, 0, _ang);
 	}
 	
@@ -26,7 +26,7 @@ public class RotateArrow : MonoBehaviour {
 		{
 			Vector3 _d = target.position - transform.position;
 
-			float _ang = Mathf.Atan2(_d.y, target.position.x - transform.position.x) * Mathf.Rad2Deg;
+			float _ang = Mathf.Atan2(_d.y, _d.x) * Mathf.Rad2Deg;
 			transform.eulerAngles = new Vector3(0, 0, _ang);
 		}
 	}
